@@ -1224,6 +1224,7 @@ public class GameManager : MonoBehaviour
 	
 	void Start () 
 	{
+		Init();
 	}
 	
 	void Update ()

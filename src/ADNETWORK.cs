@@ -1,0 +1,5 @@
+public enum ADNETWORK {
+	ADMOB,
+	UNITYADS,
+	CHARTBOOST,
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CameraFocusPoint : MonoBehaviour {
+	public float cameraZoom = 25f;
+}

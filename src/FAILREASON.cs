@@ -1,0 +1,8 @@
+public enum FAILREASON {
+	EXPLOSION,
+	TIME,
+	GENERICFAIL,
+	CARCRASH,
+	KILL,
+	FALL,
+}

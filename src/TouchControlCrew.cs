@@ -1,0 +1,4 @@
+public class TouchControlCrew : Singleton<TouchControlCrew> {
+
+	public PopUpCrew crewPopUp;
+}
