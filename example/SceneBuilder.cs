@@ -15,11 +15,27 @@ public static class SceneBuilder
 {
 	static GameObject root;
 
-	/// <summary>Loads the scene through the engine and runs its first frame.</summary>
-	public static void Load(string pScene)
+	static SceneBuilder()
 	{
-		SceneManager.sceneLoaded -= Fill;
 		SceneManager.sceneLoaded += Fill;
+	}
+
+	/// <summary>
+	/// Loads the scene through the engine and runs its first frame; pSetUp, if given, runs once the
+	/// scene is filled and awake, before its Start.
+	/// </summary>
+	public static void Load(string pScene, Action pSetUp = null)
+	{
+		Action<Scene> setUp = null;
+		setUp = scene =>
+		{
+			SceneManager.sceneLoaded -= setUp;
+			pSetUp();
+		};
+		if (pSetUp != null)
+		{
+			SceneManager.sceneLoaded += setUp;
+		}
 		SceneManager.LoadScene(pScene);
 		PlayerLoop.Run(1);
 	}

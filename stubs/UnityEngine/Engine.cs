@@ -67,11 +67,14 @@ namespace UnityEngine
 	{
 		public const float FrameTime = 1f / 60f;
 
+		internal static int frameCount;
+
 		/// <summary>Runs that many frames of 1/60 s. The host's only call into the engine.</summary>
 		public static void Run(int pFrames)
 		{
 			for (int frame = 0; frame < pFrames; frame++)
 			{
+				frameCount++;
 				SceneManagement.SceneManager.LoadPending();
 				Time.deltaTime = FrameTime * Time.timeScale;
 				Time.timeSinceLevelLoad += Time.deltaTime;
@@ -97,7 +100,10 @@ namespace UnityEngine
 				}
 				foreach (Coroutine coroutine in Coroutine.running.ToArray())
 				{
-					coroutine.Step();
+					if (coroutine.startFrame != frameCount)
+					{
+						coroutine.Step();
+					}
 				}
 				Coroutine.running.RemoveAll(c => c.done);
 			}

@@ -388,6 +388,8 @@ namespace UnityEngine
 
 		readonly MonoBehaviour owner;
 		readonly IEnumerator routine;
+		/// <summary>The frame it was started in: it is resumed from the next one on.</summary>
+		internal readonly int startFrame = PlayerLoop.frameCount;
 		float wait;
 		internal bool done;
 
