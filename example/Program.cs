@@ -34,7 +34,6 @@ public static class Program
 		popUps.NextLevel();
 		SceneBuilder.RunUntil(() => SceneManager.GetActiveScene().name != "World_1_Level_1" && PopUpManager.Instance.popUpMission.gameObject.activeSelf);
 		Console.WriteLine("Scene loaded: " + SceneManager.GetActiveScene().name);
-		PrintMissionPopUp(PopUpManager.Instance);
 	}
 
 	static void PrintMissionPopUp(PopUpManager pPopUps)

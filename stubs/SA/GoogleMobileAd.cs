@@ -4,7 +4,6 @@ using UnityEngine;
 
 public enum GADBannerSize
 {
-	BANNER,
 	SMART_BANNER,
 }
 
@@ -26,9 +25,6 @@ public class GoogleMobileAdBanner
 
 public static class GoogleMobileAd
 {
-	public static bool initialized;
-	public static string bannersUnitId;
-	public static string interstitialsUnitId;
 	public static int interstitialsShown;
 	public static GoogleMobileAdBanner banner;
 
@@ -36,17 +32,14 @@ public static class GoogleMobileAd
 
 	public static void Init()
 	{
-		initialized = true;
 	}
 
 	public static void SetBannersUnitID(string android, string ios, string wp8)
 	{
-		bannersUnitId = android;
 	}
 
 	public static void SetInterstisialsUnitID(string android, string ios, string wp8)
 	{
-		interstitialsUnitId = android;
 	}
 
 	public static void LoadInterstitialAd()

@@ -149,15 +149,7 @@ namespace UnityEngine
 
 	public enum TextAnchor
 	{
-		UpperLeft,
 		UpperCenter,
-		UpperRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight,
 	}
 
 	public static class Gizmos

@@ -289,11 +289,7 @@ namespace UnityEngine
 		public Vector2 sizeDelta;
 	}
 
-	public class Behaviour : Component
-	{
-	}
-
-	public class MonoBehaviour : Behaviour
+	public class MonoBehaviour : Component
 	{
 		internal static readonly List<MonoBehaviour> all = new List<MonoBehaviour>();
 		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
