@@ -3,20 +3,16 @@ using UnityEngine;
 /// <summary>
 /// As Singleton, but it makes its object where there is none and keeps it across scene loads.
 /// </summary>
-public class SingletonPermanent<T> : MonoBehaviour where T : MonoBehaviour {
+public class SingletonPermanent<T> : Singleton<T> where T : MonoBehaviour {
 
-	static T _instance;
-
-	public static T Instance {
+	public static new T Instance {
 		get {
-			if ( _instance == null ) {
-				_instance = FindObjectOfType<T>();
+			T instance = Singleton<T>.Instance;
+			if ( instance == null ) {
+				instance = new GameObject( typeof( T ).Name ).AddComponent<T>();
 			}
-			if ( _instance == null ) {
-				_instance = new GameObject( typeof( T ).Name ).AddComponent<T>();
-			}
-			DontDestroyOnLoad( _instance.gameObject );
-			return _instance;
+			DontDestroyOnLoad( instance.gameObject );
+			return instance;
 		}
 	}
 }
