@@ -99,6 +99,24 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void Mission_CompletesOnlyOnceEveryTargetIsFull()
+	{
+		TargetBase second = null;
+		LoadLevel(1, () =>
+		{
+			MissionBase mission = Missions.missions[1].mission;
+			second = new GameObject("Target2").AddComponent<TargetBase>();
+			second.gameObject.AddComponent<CameraFocusPoint>();
+			mission.targets = new[] { mission.targets[0], second };
+			mission.cameraFocus = new[] { mission.cameraFocus[0], second.gameObject };
+		});
+		PlayToDelivery();
+		Assert.False(Missions.missions[1].mission.isCompleted || Missions.levelFinished);
+		second.SetFull(true);
+		Assert.True(Missions.missions[1].mission.isCompleted && Missions.levelFinished);
+	}
+
+	[Fact]
 	public void LevelMissions_WithNextChapter_LoadTheChapterScene()
 	{
 		LoadLevel(1, () => Missions.nextChapter = 2);
