@@ -178,13 +178,30 @@ public class GameManagerTests : GameTest
 		Assert.False(Game.useAds);
 	}
 
-	/// <summary>A server of the test's own on 127.0.0.1 answers the settings request once with pReply.</summary>
-	static string AskSettings(string pReply)
+	/// <summary>A port on 127.0.0.1 that nothing listens on.</summary>
+	static int FreePort()
 	{
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
 		int port = ((IPEndPoint)free.LocalEndpoint).Port;
 		free.Stop();
+		return port;
+	}
+
+	/// <summary>A new GameManager that asks for its ad settings on that port of 127.0.0.1.</summary>
+	static void StartOnline(int pPort)
+	{
+		Fresh(game =>
+		{
+			game.OFFLINEMODE = false;
+			game.phpURL = "http://127.0.0.1:" + pPort + "/adsettings.php";
+		});
+	}
+
+	/// <summary>A server of the test's own on 127.0.0.1 answers the settings request once with pReply.</summary>
+	static string AskSettings(string pReply)
+	{
+		int port = FreePort();
 		using HttpListener server = new HttpListener();
 		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		server.Start();
@@ -197,11 +214,7 @@ public class GameManagerTests : GameTest
 			context.Response.OutputStream.Write(body, 0, body.Length);
 			context.Response.Close();
 		});
-		Fresh(game =>
-		{
-			game.OFFLINEMODE = false;
-			game.phpURL = "http://127.0.0.1:" + port + "/adsettings.php";
-		});
+		StartOnline(port);
 		Assert.True(serve.Wait(5000));
 		return query;
 	}
@@ -230,16 +243,8 @@ public class GameManagerTests : GameTest
 		Assert.Equal("YOUR_CHARTBOOST_APP_ID", Chartboost.appId);
 		Assert.Equal(1, Game.WWWFrequency);
 
-		TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
-		closed.Start();
-		int port = ((IPEndPoint)closed.LocalEndpoint).Port;
-		closed.Stop();
 		Chartboost.appId = null;
-		Fresh(game =>
-		{
-			game.OFFLINEMODE = false;
-			game.phpURL = "http://127.0.0.1:" + port + "/adsettings.php";
-		});
+		StartOnline(FreePort());
 		Assert.Equal("YOUR_CHARTBOOST_APP_ID", Chartboost.appId);
 		Assert.Equal(ADNETWORK.UNITYADS, Game.adNetWork);
 	}
