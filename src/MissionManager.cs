@@ -182,6 +182,10 @@ public class MissionManager : Singleton<MissionManager> {
 
 	void SetTargetsVisibilty( GameObject[] pTargets, bool pVisible ) {
 		for ( int i = 0; i < pTargets.Length; i++ ) {
+			// Empty slots are skipped, as in GetNextFPIndex.
+			if ( pTargets[i] == null ) {
+				continue;
+			}
 			// Vehicles among the focus targets are never hidden or shown here; only other objects
 			// are toggled.
 			VehicleBase tmp = pTargets[i].GetComponent<VehicleBase>();

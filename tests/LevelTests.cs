@@ -108,7 +108,8 @@ public class LevelTests : GameTest
 			second = new GameObject("Target2").AddComponent<TargetBase>();
 			second.gameObject.AddComponent<CameraFocusPoint>();
 			mission.targets = new[] { mission.targets[0], second };
-			mission.cameraFocus = new[] { mission.cameraFocus[0], second.gameObject };
+			// An empty slot among the focus points of this hidden-on-start mission is skipped.
+			mission.cameraFocus = new[] { mission.cameraFocus[0], null, second.gameObject };
 		});
 		PlayToDelivery();
 		Assert.False(Missions.missions[1].mission.isCompleted || Missions.levelFinished);
