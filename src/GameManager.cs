@@ -798,6 +798,7 @@ public class GameManager : MonoBehaviour
                     InitAfterWWWLoad();
                 }
             }
+            hs_post.Dispose();
         }
     }
 
@@ -887,9 +888,21 @@ public class GameManager : MonoBehaviour
         }
         //**********************************//
 
-        int.TryParse(adsDict["frequency"], out WWWFrequency);
-        int.TryParse(adsDict["frequencyFail"], out WWWFrequencyFail);
-        int.TryParse(adsDict["frequencyRepeat"], out WWWFrequencyRepeat);
+        // A frequency that is not a positive number keeps the one before, as the ads are shown
+        // each time the count is a multiple of it.
+        int frequency;
+        if (int.TryParse(adsDict["frequency"], out frequency) && frequency > 0)
+        {
+            WWWFrequency = frequency;
+        }
+        if (int.TryParse(adsDict["frequencyFail"], out frequency) && frequency > 0)
+        {
+            WWWFrequencyFail = frequency;
+        }
+        if (int.TryParse(adsDict["frequencyRepeat"], out frequency) && frequency > 0)
+        {
+            WWWFrequencyRepeat = frequency;
+        }
         int.TryParse(adsDict["adstartlevel"], out adstartlevel);
         bool.TryParse(adsDict["usemenuads"], out useAdsMenu);
         bool.TryParse(adsDict["repeatad"], out repeatad);

@@ -416,6 +416,7 @@ public class MissionManager : Singleton<MissionManager> {
 		Debug.LogError("===========MakeLevelCompleted=============");
 		AndroidJavaClass jc = new AndroidJavaClass("com.ixnodex.rxdld.vivo.NativeAdManage");
         jc.CallStatic ("show", "YOUR_NATIVE_AD_ID");
+        jc.Dispose();
 		SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>.Instance.SendEvent
 		("Level","Completed",
 		 "World_" + GameManager.Instance().currentWorld + "_Level_" +

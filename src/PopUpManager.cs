@@ -163,6 +163,7 @@ public class PopUpManager : Singleton<PopUpManager> {
 
         var javaClass = new AndroidJavaClass("com.ixnodex.rxdld.vivo.NativeAdManage");
         javaClass.CallStatic("show", "YOUR_NATIVE_AD_ID");
+        javaClass.Dispose();
 
         if(GameManager.Instance().useMusic && MasterAudio.Instance !=null){
             MasterAudio.FadePlaylistToVolume("PlaylistController", 1f, 0.5f);

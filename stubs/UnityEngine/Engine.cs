@@ -180,7 +180,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class AndroidJavaClass
+	public class AndroidJavaClass : IDisposable
 	{
 		readonly string className;
 
@@ -192,6 +192,10 @@ namespace UnityEngine
 		public void CallStatic(string methodName, params object[] args)
 		{
 			Debug.Log("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
+		}
+
+		public void Dispose()
+		{
 		}
 	}
 }
