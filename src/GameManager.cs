@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using SA.Common.Models;
-using SA.Common.Pattern;
 
 using SA.Android.GMS.Common;
 using SA.Android.GMS.Games;
@@ -13,7 +12,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Security.Cryptography;
-using System.Text;
 
 using UnityEngine.SceneManagement;
 

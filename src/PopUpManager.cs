@@ -3,7 +3,6 @@ using DarkTonic.MasterAudio;
 using I2.Loc;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
-using SA.Common.Pattern;
 
 public class PopUpManager : Singleton<PopUpManager> {
 

@@ -1,6 +1,3 @@
-using I2.Loc;
-using UnityEngine;
-
 namespace I2.Loc
 {
 	public struct TranslationRequest

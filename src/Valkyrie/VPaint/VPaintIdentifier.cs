@@ -1,5 +1,3 @@
-using UnityEngine;
-
 namespace Valkyrie.VPaint {
 
 	public interface IVPaintIdentifier
