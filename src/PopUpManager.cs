@@ -315,7 +315,6 @@ public class PopUpManager : Singleton<PopUpManager> {
 			popUpMission.count.text = missionCount;
             popUpMission.background.color = Color.white;
 		}
-        int missionType = Random.Range(1,5);
 
 		if (!MissionManager.Instance.isShowingMessage) {
             background.gameObject.SetActive(true);
