@@ -428,28 +428,28 @@ public class GameManager : MonoBehaviour
 	
 	public int GetWorldLength(int pWorld)
 	{
-		int R = 0;
+		int length = 0;
 		switch (pWorld)
 		{
 			case 1:
-				R = world1LevelNum;
+				length = world1LevelNum;
 				break;
 			case 2:
-				R = world2LevelNum;
+				length = world2LevelNum;
 				break;
 			case 3:
-				R = world3LevelNum;
+				length = world3LevelNum;
 				break;
 			case 4:
-				R = world4LevelNum;
+				length = world4LevelNum;
 				break;
             case 5:
-                R = world4LevelNum;
+                length = world4LevelNum;
                 break;
 			default :
 				break;
 		}
-		return R;
+		return length;
 	}
 	
 	public int GetStars(int pWorld, int pLevel)
@@ -536,33 +536,33 @@ public class GameManager : MonoBehaviour
 	
 	public int GetAllStars()
 	{
-        int R = 0;
+        int stars = 0;
 		for (int i = 0; i < world1Completed.Length; i++)
 		{
 			if (world1Completed[i] > 0)
 			{
-				R += world1Completed[i];
+				stars += world1Completed[i];
 			}
 			if (world2Completed[i] > 0)
             {
-				R += world2Completed[i];
+				stars += world2Completed[i];
 			}
             if (world3Completed[i] > 0)
             {
-				R += world3Completed[i];
+				stars += world3Completed[i];
 			}
             if (world4Enabled && world4Completed[i] > 0)
             {
-				R += world4Completed[i];
+				stars += world4Completed[i];
 			}
            
                  if (world5Enabled && world5Completed[i] > 0)
             {
-				R += world5Completed[i];
+				stars += world5Completed[i];
 			}
 		}
 		
-		return R;
+		return stars;
 	}
 	
 	public bool isWorldUnLocked(int pWorld)
@@ -572,45 +572,45 @@ public class GameManager : MonoBehaviour
             return true;
         }
 
-		bool R = false;
+		bool unlocked = false;
 		
 		switch (pWorld)
 		{
 			case 1:
 				if (GetAllStars() >= 0)
 				{
-				    R = true;
+				    unlocked = true;
 			    }
 				break;
 			case 2:
 				if (GetAllStars() >= 30)
 				{
-				  R = true;
+				  unlocked = true;
 				}
 				break;
 			case 3:
 				if (GetAllStars() >= 60)
 				{
-				  R = true;
+				  unlocked = true;
 				}
 				break;
 			case 4:
 				if (GetAllStars() >= 90)
 				{
-				  R = true;
+				  unlocked = true;
 				}
 				break;
 			case 5:
 				if (GetAllStars() >= 120)
 				{
-				  R = true;
+				  unlocked = true;
 			    }
 				break;
 			default :
 				break;
 		}
 		
-		return R;
+		return unlocked;
 	}
 	
 	public int GetAllPossibleStars()

@@ -71,12 +71,12 @@ public class MissionManager : Singleton<MissionManager> {
 			float zoomDistance = Vector3.Distance( focusPointPosition, Singleton<CameraController>.Instance.gameObject.transform.position );
 			// Flight time is distance/20, clamped to 0.1..0.5 s: a point 6 units away takes 0.3 s,
 			// while one 40 units away is capped at 0.5 s.
-			float moveSpeed = zoomDistance / 20f;
-			moveSpeed = Mathf.Clamp( moveSpeed, 0.1f, 0.5f );
-			LeanTween.move( Singleton<CameraController>.Instance.gameObject, focusPointPosition, moveSpeed ).setEase( LeanTweenType.easeInOutQuad );
+			float moveDuration = zoomDistance / 20f;
+			moveDuration = Mathf.Clamp( moveDuration, 0.1f, 0.5f );
+			LeanTween.move( Singleton<CameraController>.Instance.gameObject, focusPointPosition, moveDuration ).setEase( LeanTweenType.easeInOutQuad );
 			// The mission popup opens only once the camera move has had its full duration to
 			// arrive.
-			LeanTween.delayedCall(moveSpeed, ShowMission);
+			LeanTween.delayedCall(moveDuration, ShowMission);
 		}
 	}
 
@@ -107,13 +107,13 @@ public class MissionManager : Singleton<MissionManager> {
 	}
 
 	bool isArrayNull( GameObject[] pPoints ) {
-		bool tmp = true;
+		bool allNull = true;
 		for ( int i = 0; i < pPoints.Length; i++ ) {
 			if ( pPoints[i] != null ) {
-				tmp = false;
+				allNull = false;
 			}
 		}
-		return tmp;
+		return allNull;
 	}
 
 	void Awake() {
@@ -188,8 +188,8 @@ public class MissionManager : Singleton<MissionManager> {
 			}
 			// Vehicles among the focus targets are never hidden or shown here; only other objects
 			// are toggled.
-			VehicleBase tmp = pTargets[i].GetComponent<VehicleBase>();
-			if ( tmp == null ) {
+			VehicleBase vehicle = pTargets[i].GetComponent<VehicleBase>();
+			if ( vehicle == null ) {
 				pTargets[i].SetActive( pVisible );
 			}
 		}
@@ -329,13 +329,13 @@ public class MissionManager : Singleton<MissionManager> {
 					targetIndex = GetNextFPIndex( targetIndex, currentMission.cameraFocus );
 					Vector3 focusPointPosition = CameraController.CameraFocusPointToVector3( currentMission.cameraFocus[targetIndex].GetComponent<CameraFocusPoint>() ); 
 					float zoomDistance = Vector3.Distance( focusPointPosition, Singleton<CameraController>.Instance.gameObject.transform.position );
-					float moveSpeed = zoomDistance / 20f;
-					moveSpeed = Mathf.Clamp( moveSpeed, 0.1f, 0.5f );
+					float moveDuration = zoomDistance / 20f;
+					moveDuration = Mathf.Clamp( moveDuration, 0.1f, 0.5f );
 					// The move waits half its duration before starting, and ShowMission fires
-					// after moveSpeed, so the popup appears while the camera is still halfway
+					// after moveDuration, so the popup appears while the camera is still halfway
 					// through its move.
-					LeanTween.move( Singleton<CameraController>.Instance.gameObject, focusPointPosition, moveSpeed ).setEase( LeanTweenType.easeInOutQuad ).setDelay( moveSpeed / 2f );
-					LeanTween.delayedCall(Singleton<CameraController>.Instance.gameObject, moveSpeed, ShowMission);
+					LeanTween.move( Singleton<CameraController>.Instance.gameObject, focusPointPosition, moveDuration ).setEase( LeanTweenType.easeInOutQuad ).setDelay( moveDuration / 2f );
+					LeanTween.delayedCall(Singleton<CameraController>.Instance.gameObject, moveDuration, ShowMission);
 
 
 					return;
