@@ -255,7 +255,7 @@ public class MissionManager : Singleton<MissionManager> {
 	}
 
 	/// <summary>
-	/// Cheques the missions. Si en el nivel hay misiones no completadas muestra el tutorial o lleva la cámara a los targets de la misión.
+	/// Checks the missions. Si en el nivel hay misiones no completadas muestra el tutorial o lleva la cámara a los targets de la misión.
 	/// Si todas las misiones están completadas, entonces se finaliza el nivel.
 	/// </summary>
 	public void CheckMissions() {
